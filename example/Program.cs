@@ -24,7 +24,7 @@ public static class Program
 
 		Console.WriteLine("Tap Go1");
 		UICamera.Tap(GameObject.Find("Go1"));
-		while (Application.loadedLevelName == "MainMenu")
+		for (int frame = 0; frame < 600 && Application.loadedLevelName == "MainMenu"; frame++)
 			Engine.Step(Frame);
 		Engine.Step(Frame);
 		if (Application.loadedLevelName == "HowToPlay")
@@ -44,7 +44,7 @@ public static class Program
 		NotificationCenter.defaultCenter.postNotification(new BoolNotification(NotificationType.OnTouchedScreen, true));
 		EnemyBehaviour[] enemies = GameObject.Find("GameLogic").GetComponentsInChildren<EnemyBehaviour>();
 		bool explosionGone = false;
-		for (int frame = 1; enemies.Length > 0; frame++)
+		for (int frame = 1; enemies.Length > 0 && frame <= 1200; frame++)
 		{
 			Engine.Step(Frame);
 			if (!explosionGone && GameObject.Find("Explosion") == null)
