@@ -386,8 +386,8 @@ namespace UnityEngine
 		static PlayerPrefs ()
 		{
 			if (File.Exists(path))
-				foreach (string line in File.ReadAllLines(path))
-					values[line.Split('=')[0]] = int.Parse(line.Split('=')[1]);
+				foreach (string[] pair in File.ReadAllLines(path).Select(line => line.Split('=')))
+					values[pair[0]] = int.Parse(pair[1]);
 		}
 
 		public static int GetInt (string key, int defaultValue = 0)
