@@ -104,9 +104,9 @@ public class EnemyBehaviour : MonoBehaviour {
 			}
 			else
 			{
-				EditableSpeed += SpeedIncrement;
+				EditableSpeed = Speed + SpeedIncrement;
 				Speed += SpeedIncrement;
-
+				timeForSpeed = 0;
 				CanIncrementSpeed = false;
 			}
 		}
