@@ -12,11 +12,11 @@ public static class Program
 		Application.platform = RuntimePlatform.Android;
 		Application.sceneBuilder = Scenes.Build;
 		SingletonPlayerPref prefs = SingletonPlayerPref.Instance;
-		Console.WriteLine("Saved before: tutorial shown " + prefs.TutorialShowedToPlayer + ", connection tries " + prefs.PlayerConnectionAttemps);
+		Console.WriteLine("Saved before: tutorial shown " + prefs.TutorialShowedToPlayer + ", connection tries " + prefs.PlayerConnectionAttempts);
 
 		new GameObject("AppEventHandler").AddComponent<AppEventHandler>();
 		Engine.Step(Frame);
-		Console.WriteLine("Google Play connected: " + AppEventHandler.IsPlayerGameCenterAuthenticated() + ", connection tries " + prefs.PlayerConnectionAttemps);
+		Console.WriteLine("Google Play connected: " + AppEventHandler.IsPlayerGameCenterAuthenticated() + ", connection tries " + prefs.PlayerConnectionAttempts);
 		Console.WriteLine("Interstitial \"" + HZInterstitialAd.shownTag + "\" shown, time scale " + Time.timeScale);
 		HZInterstitialAd.displayListener("hide", HZInterstitialAd.shownTag);
 		Console.WriteLine("Interstitial closed, time scale " + Time.timeScale);

@@ -19,7 +19,7 @@ public class AppEventHandler : MonoBehaviour {
 	private const string androidAppToken = "YOUR_UPSIGHT_APP_TOKEN";
 	private const string androidAppSecret = "YOUR_UPSIGHT_APP_SECRET";
 	
-	private bool firstAppLauch;
+	private bool firstAppLaunch;
 	private bool isiOSorAndroid;
 
 	private Notification badgeMessage;
@@ -48,9 +48,9 @@ public class AppEventHandler : MonoBehaviour {
 		// Connects if the player was connected before, or if fewer than three attempts were made.
 		// The counter goes up before each try, and OnPlayerDisconnected resets it to 0, which
 		// allows three more automatic tries.
-		if (SingletonPlayerPref.Instance.PlayerConnected > 0 || SingletonPlayerPref.Instance.PlayerConnectionAttemps < 3)
+		if (SingletonPlayerPref.Instance.PlayerConnected > 0 || SingletonPlayerPref.Instance.PlayerConnectionAttempts < 3)
 		{
-			SingletonPlayerPref.Instance.PlayerConnectionAttemps++;
+			SingletonPlayerPref.Instance.PlayerConnectionAttempts++;
 			SA_Singleton<GooglePlayConnection>.instance.connect();
 		}
 		
@@ -171,8 +171,8 @@ public class AppEventHandler : MonoBehaviour {
 	
 	public bool FirstAppLaunch
 	{
-		get { return firstAppLauch; }
-		set { firstAppLauch = value; }
+		get { return firstAppLaunch; }
+		set { firstAppLaunch = value; }
 	}
 	
 	public static bool IsPlayerGameCenterAuthenticated ()
@@ -274,10 +274,10 @@ public class AppEventHandler : MonoBehaviour {
 		GooglePlayResult result = e.data as GooglePlayResult;
 		if (result.isSuccess)
 		{
-			GPLeaderBoard leaderrBoard = SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(LeaderboardId);
-			if (leaderrBoard != null)
+			GPLeaderBoard leaderBoard = SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(LeaderboardId);
+			if (leaderBoard != null)
 			{
-				GPScore score = leaderrBoard.GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
+				GPScore score = leaderBoard.GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
 				if (score != null)
 				{
 					// Keeps whichever of the stored and the leaderboard score is higher. Stored
@@ -301,7 +301,7 @@ public class AppEventHandler : MonoBehaviour {
 	private void OnPlayerDisconnected ()
 	{
 		SingletonPlayerPref.Instance.PlayerConnected = 0;
-		SingletonPlayerPref.Instance.PlayerConnectionAttemps = 0;
+		SingletonPlayerPref.Instance.PlayerConnectionAttempts = 0;
 	}
 	
 	#endregion

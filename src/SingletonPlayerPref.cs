@@ -26,7 +26,7 @@ public class SingletonPlayerPref
 	}
 	
 	public int PlayerConnected { get { return PlayerPrefs.GetInt("PlayerConnected"); } set { PlayerPrefs.SetInt("PlayerConnected", value); } }
-	public int PlayerConnectionAttemps { get { return PlayerPrefs.GetInt("PlayerConnectionAttemps"); } set { PlayerPrefs.SetInt("PlayerConnectionAttemps", value); } }
+	public int PlayerConnectionAttempts { get { return PlayerPrefs.GetInt("PlayerConnectionAttemps"); } set { PlayerPrefs.SetInt("PlayerConnectionAttemps", value); } }
 	public int SecondPlanePurchased { get { return PlayerPrefs.GetInt("SecondPlanePurchased"); } set { PlayerPrefs.SetInt("SecondPlanePurchased", value); } }
 	public int ThirdPlanePurchased { get { return PlayerPrefs.GetInt("ThirdPlanePurchased"); } set { PlayerPrefs.SetInt("ThirdPlanePurchased", value); } }
 	public int FourthPlanePurchased { get { return PlayerPrefs.GetInt("FourthPlanePurchased"); } set { PlayerPrefs.SetInt("FourthPlanePurchased", value); } }

@@ -34,9 +34,9 @@ public class AppEventHandlerTests : GameTest
 	public void ConnectsWhenConnectedBeforeOrAfterFewerThanThreeTries (int connected, int tries, int triesAfter)
 	{
 		prefs.PlayerConnected = connected;
-		prefs.PlayerConnectionAttemps = tries;
+		prefs.PlayerConnectionAttempts = tries;
 		StartApp();
-		Assert.Equal(triesAfter, prefs.PlayerConnectionAttemps);
+		Assert.Equal(triesAfter, prefs.PlayerConnectionAttempts);
 		Assert.Equal(triesAfter > tries, GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED);
 	}
 
@@ -154,7 +154,7 @@ public class AppEventHandlerTests : GameTest
 		StartApp();
 		SA_Singleton<GooglePlayConnection>.instance.dispatch("player_disconnected");
 		Assert.Equal(0, prefs.PlayerConnected);
-		Assert.Equal(0, prefs.PlayerConnectionAttemps);
+		Assert.Equal(0, prefs.PlayerConnectionAttempts);
 	}
 
 	[Fact]

@@ -28,7 +28,7 @@ public abstract class GameTest : IDisposable
 		play.leaderBoards.Clear();
 		play.shownLeaderBoards.Clear();
 		play.reportedAchievements.Clear();
-		prefs.PlayerConnected = prefs.PlayerConnectionAttemps = prefs.HighScore = 0;
+		prefs.PlayerConnected = prefs.PlayerConnectionAttempts = prefs.HighScore = 0;
 		prefs.SoundOption = 1;
 		prefs.TutorialShowedToPlayer = prefs.Multiplayer = prefs.ShouldFadeIn = prefs.ShouldShowLeaderboard = false;
 	}
