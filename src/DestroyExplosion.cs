@@ -7,8 +7,7 @@ public class DestroyExplosion : MonoBehaviour
 	{
 		// Lifetime equals the particle system's duration, so the object is removed once one cycle
 		// of the effect ends.
-		float Duration = particleSystem.duration;
-		Destroy(gameObject, Duration);
+		Destroy(gameObject, particleSystem.duration);
 	}
 
 }
